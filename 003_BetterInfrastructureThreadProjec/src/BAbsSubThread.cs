@@ -59,7 +59,7 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
                 catch (Exception ex)
                 {
                     iMessage.SendMessage(String.Format("子线程{0}处理出错:{1}", this.ThreadNumber.ToString(), ex.ToString()));
-                    iLog.WriteLog(ex.ToString(), LogType.ERROR, LogFileCreateType.PerDay, "");
+                    iLog.WriteLog(ex.ToString(), LogType.Error, LogFileCreateType.OneFileEveryDay, "");
                 }
                 finally
                 {

@@ -88,7 +88,7 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
                 catch (Exception ex)
                 {
                     // One failing pass is logged and the loop continues with the next pass.
-                    iLog.WriteLog(ex.ToString(), Better.Infrastructure.ThreadProject.Utility.LogType.ERROR, Better.Infrastructure.ThreadProject.Utility.LogFileCreateType.PerDay, "");
+                    iLog.WriteLog(ex.ToString(), Better.Infrastructure.ThreadProject.Utility.LogType.Error, Better.Infrastructure.ThreadProject.Utility.LogFileCreateType.OneFileEveryDay, "");
                     iMessage.SendMessage(ex.Message);
                 }
                 finally
