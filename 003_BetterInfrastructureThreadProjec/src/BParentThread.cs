@@ -184,8 +184,10 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
 
                  foreach (BAbsSubThread thread in this.threads)
                  {
-                     // ID is compared with Equals, so a null ID on a held row throws here.
-                     if (thread.ObjRow!=null && thread.ObjRow.ID.Equals(actionID) )
+                     // ObjRow is read once, as the worker may clear it at any time; ID is compared
+                     // with Equals, so a null ID on a held row throws here.
+                     MCoreBus heldRow = thread.ObjRow;
+                     if (heldRow!=null && heldRow.ID.Equals(actionID) )
                      {
                          isFree = false;
                          break;

@@ -53,8 +53,11 @@ namespace Better.Infrastructure.ThreadProject.DataAccessFactory
                 //不用系统的 web.config，改用ThreadProject.config文件，来得到连接字串
                 Config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // A malformed or locked file leaves Config as it was (null before the first load);
+                // the error goes to the error log.
+                new Better.Infrastructure.ThreadProject.Utility.TextLog().WriteLog(ex.ToString(), Better.Infrastructure.ThreadProject.Utility.LogType.Error, Better.Infrastructure.ThreadProject.Utility.LogFileCreateType.OneFileEveryDay, "");
             }
         }
 

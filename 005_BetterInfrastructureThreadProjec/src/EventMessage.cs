@@ -50,9 +50,11 @@ namespace Better.Infrastructure.ThreadProject.Utility
 
         public void SendMessage(string message)
         {
-            // Sending with no subscribers does nothing.
-            if (this.InfoEvent != null)
-                this.InfoEvent(message);
+            // Sending with no subscribers does nothing; the handlers are read once, as another
+            // thread may detach the last one at any time.
+            WriteInfoEventHandler handler = this.InfoEvent;
+            if (handler != null)
+                handler(message);
         }
 
         #endregion

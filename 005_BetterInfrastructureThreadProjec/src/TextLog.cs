@@ -55,11 +55,13 @@ namespace Better.Infrastructure.ThreadProject.Utility
                     System.IO.Directory.CreateDirectory(baseFilePath);
                 }
 
-                // Opens in append mode and creates the file if it is missing.
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(filePath, true);
-                sw.WriteLine(DateTime.Now.ToString() + " " + logContent);
-                sw.Flush();
-                sw.Close();
+                // Opens in append mode and creates the file if it is missing; it is closed even if
+                // a write fails.
+                using (System.IO.StreamWriter sw = new System.IO.StreamWriter(filePath, true))
+                {
+                    sw.WriteLine(DateTime.Now.ToString() + " " + logContent);
+                    sw.Flush();
+                }
             }
             catch
             {
