@@ -17,7 +17,7 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
         #region 变量定义部分
 
         //线程状态对象
-        private ManualResetEvent[] eventHanleArray = null;
+        private ManualResetEvent[] eventHandleArray = null;
 
         //线程对象列表
         private List<BAbsSubThread> threads = new List<BAbsSubThread>();
@@ -104,7 +104,7 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
 
             // Waits at most 60 seconds (1000 * 60 ms); workers still in a row past that are
             // background threads and end with the process.
-            WaitHandle.WaitAll(this.eventHanleArray, 1000 * 60);
+            WaitHandle.WaitAll(this.eventHandleArray, 1000 * 60);
 
             iMessage.SendMessage("主线程退出");
         }
@@ -148,21 +148,21 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
         //生成线程队列
         private void CreateThreadLst()
         {
-            List<ManualResetEvent> waitHanles = new List<ManualResetEvent>();
+            List<ManualResetEvent> waitHandles = new List<ManualResetEvent>();
 
-            // One ManualResetEvent per worker, in the same order as threads, so eventHanleArray[i]
+            // One ManualResetEvent per worker, in the same order as threads, so eventHandleArray[i]
             // belongs to threads[i].
             for (int i = 0; i < SystemParamSet.SubThreadCounts; i++)
             {
                 ManualResetEvent signal = new ManualResetEvent(false);
 
-                waitHanles.Add(signal);
+                waitHandles.Add(signal);
                 SubThread thread = new SubThread(null, signal, true, i);
                 this.threads.Add(thread);
                 thread.Execute();
             }
 
-            this.eventHanleArray = waitHanles.ToArray();
+            this.eventHandleArray = waitHandles.ToArray();
 
             iMessage.SendMessage(String.Format("线程队列创建完成，线程数量:{0}", this.threads.Count.ToString()));
         }

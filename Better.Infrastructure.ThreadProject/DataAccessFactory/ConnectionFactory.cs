@@ -17,7 +17,7 @@ namespace Better.Infrastructure.ThreadProject.DataAccessFactory
         /// </summary>
         /// <param name="conn"></param>
         /// <returns></returns>
-        private static string Conn(string conn)
+        private static string DecryptConnectionString(string conn)
         {
             StringBuilder sb = new StringBuilder();
             // Splitting on ';' assumes no value contains a semicolon; a trailing ';' yields an
@@ -81,14 +81,13 @@ namespace Better.Infrastructure.ThreadProject.DataAccessFactory
             IDbConnection result = null;
             // A missing key gives null here, and the next line throws.
             ConnectionStringSettings connconfig = ConfigMonitor.Config.ConnectionStrings.ConnectionStrings[connectionKey];
-            string connconfigStr = connconfig.ConnectionString;
-            string connstr = Conn(connconfigStr);
-            string lengthstr = connconfig.ProviderName;
-            if ("System.Data.SqlClient".Equals(lengthstr))
+            string connstr = DecryptConnectionString(connconfig.ConnectionString);
+            string providerName = connconfig.ProviderName;
+            if ("System.Data.SqlClient".Equals(providerName))
             {
                 result = new SqlConnection(connstr);
             }
-            else if ("MySql.Data.MySqlClient".Equals(lengthstr))
+            else if ("MySql.Data.MySqlClient".Equals(providerName))
             {
                 result = new MySqlConnection(connstr);
             }

@@ -24,7 +24,7 @@ namespace Better.Infrastructure.ThreadProject.Utility
         }
 
         private static EventMessage instance = null;
-        private static object lockOjb = new object();
+        private static object lockObj = new object();
 
         /// <summary>
         /// 获取当前类的功能Handler
@@ -36,7 +36,7 @@ namespace Better.Infrastructure.ThreadProject.Utility
             // the inner check stops two racing threads from each creating one.
             if (instance == null)
             {
-                lock (lockOjb)
+                lock (lockObj)
                 {
                     if (instance == null)
                         instance = new EventMessage();
