@@ -59,11 +59,11 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
                         {
                             if (this.dataRows != null && this.dataRows.Count > 0)
                             {
-                                MCoreBus ModelRow = GetExcuteModel();
+                                MCoreBus modelRow = GetExcuteModel();
 
-                                if (ModelRow!=null)
+                                if (modelRow!=null)
                                 {
-                                    threads[i].ObjRow = ModelRow;
+                                    threads[i].ObjRow = modelRow;
                                     iMessage.SendMessage(String.Format("推送一条数据到线程:{0}", threads[i].ThreadNumber));
                                 }
                             }
@@ -88,7 +88,7 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
                 catch (Exception ex)
                 {
                     // One failing pass is logged and the loop continues with the next pass.
-                    iLog.WriteLog(ex.ToString(), Better.Infrastructure.ThreadProject.Utility.LogType.Error, Better.Infrastructure.ThreadProject.Utility.LogFileCreateType.OneFileEveryDay, "");
+                    iLog.WriteLog(ex.ToString(), LogType.Error, LogFileCreateType.OneFileEveryDay, "");
                     iMessage.SendMessage(ex.Message);
                 }
                 finally
@@ -195,7 +195,7 @@ namespace Better.Infrastructure.ThreadProject.CoreBusiness
                  }
 
                  //当前线程没有正在处理的任务，则确定所属线程，推送一条数据
-                if (isFree == true)
+                if (isFree)
                 {
                     model = dataRows[i];
                     // RemoveAt before break is fine since the loop ends; removing without breaking

@@ -3,6 +3,7 @@ using System.Xml;
 using System.IO;
 using System.Configuration;
 using System.Runtime.CompilerServices;
+using Better.Infrastructure.ThreadProject.Utility;
 namespace Better.Infrastructure.ThreadProject.DataAccessFactory
 {
     /// <summary>
@@ -57,7 +58,7 @@ namespace Better.Infrastructure.ThreadProject.DataAccessFactory
             {
                 // A malformed or locked file leaves Config as it was (null before the first load);
                 // the error goes to the error log.
-                new Better.Infrastructure.ThreadProject.Utility.TextLog().WriteLog(ex.ToString(), Better.Infrastructure.ThreadProject.Utility.LogType.Error, Better.Infrastructure.ThreadProject.Utility.LogFileCreateType.OneFileEveryDay, "");
+                new TextLog().WriteLog(ex.ToString(), LogType.Error, LogFileCreateType.OneFileEveryDay, "");
             }
         }
 
